@@ -121,6 +121,7 @@ namespace UnityEngine
 
         public Transform root => parentTransform is null ? this : parentTransform.root;
         public Transform GetChild(int index) => children[index];
+        public int childCount => children.Count;
 
         // Setting the parent keeps the world position.
         public Transform parent

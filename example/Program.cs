@@ -1,0 +1,11 @@
+// The example: Unity's part and no more. It builds the scenes in code, loads Menu, and turns each
+// typed command into the input that Unity would deliver, then runs a frame (see README.md).
+using System;
+using UnityEngine;
+
+Commands.Start();
+string line;
+while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+{
+    Commands.Run(line);
+}
