@@ -288,8 +288,10 @@ public class GameManager : MonoBehaviour
         //Dodge Mmissle Completion
         if (jobs.misslesDodged == jobs.dodgeMissles && PlayerPrefs.GetString("Dodge") != "Completed") {
             PlayerPrefs.SetString("Dodge", "Completed");
+            jobs.DodgedMissles();
             jobs.jobCompletedDodgeAnimation.SetActive(true);
             jobs.jobCompleteSound.Play();
+            GiveCashAndDiamond();
             StartCoroutine(DodgeJobsCompletion());
         }
 
@@ -299,12 +301,6 @@ public class GameManager : MonoBehaviour
             speedOfGame = 60;
         } else if ((int)time > 60) {
             speedOfGame = 30;
-        }
-
-        // Runs every frame while GameOver is set, so each frame starts another Complete coroutine
-        // until the scene loads.
-        if (GameOver) {
-            LevelFailed();
         }
     }
 

@@ -51,14 +51,14 @@ public class MenuScript : MonoBehaviour
         // The saved flag, the listener volume and the two indicator objects change together, so
         // the shown state matches the stored one.
         PlayerPrefs.SetInt("Sound", 1);
-        AudioListener.volume = 0;
+        AudioListener.volume = 1;
         Soundoff.SetActive(true);
         Soundon.SetActive(false);
     }
     public void TurnSoundOff()
     {
         PlayerPrefs.SetInt("Sound", 0);
-        AudioListener.volume = 1;
+        AudioListener.volume = 0;
         Soundoff.SetActive(false);
         Soundon.SetActive(true);
     }

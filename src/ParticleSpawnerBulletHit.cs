@@ -110,7 +110,7 @@ public class ParticleSpawnerBulletHit : MonoBehaviour {
 				Instantiate (explosionParticle, coll.transform.position, Quaternion.identity);
 				blastSound.Play();				
 				GameManager.instance.ResumeOrGameOver();
-				gameObject.SetActive(false);
+				coll.gameObject.SetActive(false);
 				Destroy(gameObject);
 			}
 		}else if (coll.gameObject.tag == "Tanker" && gameObject.tag == "CarMissle") {
@@ -179,8 +179,7 @@ public class ParticleSpawnerBulletHit : MonoBehaviour {
 					Instantiate (explosionParticle, coll.transform.position, Quaternion.identity);
 
 				GameManager.instance.ResumeOrGameOver();	
-				// Here the player car is hidden, unlike the rocket branch, which only hides the
-				// rocket.
+				// The player car is hidden, as in the rocket branch.
 				coll.gameObject.SetActive(false);
 
 				blastSound.Play();	

@@ -88,7 +88,7 @@ public class PlayerCar : MonoBehaviour {
 		bulletPooling = new List<GameObject>();
 	
 		//intializing playerprefs data
-		PlayerPrefs.SetString("AirCraft", "null");
+		PlayerPrefs.SetString("AirCraft", "Null");
 
 		// The firing loop sound starts right away at a low pitch; Update raises it while the mouse
 		// is held and mutes it on release.
@@ -354,7 +354,7 @@ public class PlayerCar : MonoBehaviour {
 			PlayerPrefs.SetString("AirCraft", "Shooter");
 		}
 
-		if (coll.gameObject.tag == "Healh") {
+		if (coll.gameObject.tag == "Health") {
 
 			healthSound.Play(); 
 

@@ -46,7 +46,7 @@ public class VehicleScript : MonoBehaviour
         PlayerPrefs.SetInt("SlectedVehicle", 1);
         Arrows[1].SetActive(false);
         Deactivateall();
-        Earning.text = PlayerPrefs.GetInt("Cash").ToString() + "$";
+        Earning.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
         vehicleIndex = 0;
         specs[vehicleIndex].SetActive(true);
         Cars[vehicleIndex].SetActive(true);
@@ -121,7 +121,7 @@ public class VehicleScript : MonoBehaviour
         CheckLocks();
         Cash.text = prices[vehicleIndex].ToString() + "$";
 
-        if (vehicleIndex == 4)
+        if (vehicleIndex == 5)
         {
             Arrows[1].SetActive(true);
             Arrows[0].SetActive(false);
