@@ -173,15 +173,15 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = Clone(original, map);
-            copy.name = original.name + "(Clone)";
-            copy.transform.localPosition = position;
-            copy.transform.rotation = rotation;
             foreach (var pair in map)
             {
                 for (var type = pair.Key.GetType(); type != typeof(MonoBehaviour) && type != typeof(Component) && type != typeof(GameObject); type = type.BaseType)
                     foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                         field.SetValue(pair.Value, Remap(field.GetValue(pair.Key), map));
             }
+            copy.name = original.name + "(Clone)";
+            copy.transform.localPosition = position;
+            copy.transform.rotation = rotation;
             roots.Add(copy);
             if (!building && copy.activeInHierarchy) Activated(copy, true);
             return copy;
@@ -191,8 +191,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(g.name, false) { tag = g.tag, active = g.active };
             map[g] = copy;
-            copy.transform.localPosition = g.transform.localPosition;
-            copy.transform.rotation = g.transform.rotation;
             foreach (var component in g.components)
                 map[component] = component is Transform ? copy.transform : copy.Add((Component)Activator.CreateInstance(component.GetType()));
             foreach (var child in g.transform.children)
