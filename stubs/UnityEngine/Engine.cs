@@ -266,7 +266,6 @@ namespace UnityEngine
         {
             doomed.AddRange(roots);
             Settle();
-            routines.Clear();
             Input.Release();
             Input.EndFrame();
             PlayerPrefs.DeleteAll();
