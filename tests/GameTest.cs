@@ -39,6 +39,15 @@ public abstract class GameTest : System.IDisposable
         Run("press 5");
     }
 
+    // Buys the helpers through the store stand-in, answered paid by the test's own call, picks one
+    // and starts the race with the pointer held.
+    protected static void RaceWithHelper(string helper)
+    {
+        StoreButton.AnswerPaid(true);
+        Commands.Start();
+        Run("click Play", "wait 1.5", "click Next", "wait 1.5", "click UnlockHelpers", "click " + helper, "wait 3", "press 5");
+    }
+
     protected static GameManager Game => GameManager.instance;
     protected static PlayerCar Player => Game.selectedcar.GetComponent<PlayerCar>();
 

@@ -207,9 +207,9 @@ public class HelperTests : GameTest
     [InlineData("Shooter", 0, 1)]
     public void AHelperChoiceIsSavedAndTheRaceLoadsAfterThreeSeconds(string helper, int missle, int shooter)
     {
-        PlayerPrefs.SetInt("Purchase", 1);
         OpenHelpers();
-        Run("click " + helper, "wait 2.9");
+        StoreButton.AnswerPaid(true);
+        Run("click UnlockHelpers", "click " + helper, "wait 2.9");
         Assert.True(Shown("Loading"));
         Assert.Null(Object.FindObjectOfType<GameManager>());
         Run("wait 0.1");

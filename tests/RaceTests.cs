@@ -124,8 +124,7 @@ public class RaceTests : GameTest
     [Fact]
     public void AMissileTakesThreeHitsAndATankerKillWipesEveryCarIntoCash()
     {
-        PlayerPrefs.SetInt("Missle", 1);
-        Race();
+        RaceWithHelper("Missle");
         var enemy = Spawn("EnemyCar").GetComponent<PowerScript>();
         Spawn("Tanker");
         Run("touch CarMissle Enemy");
@@ -182,12 +181,10 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void WithThePurchaseAShipStays()
+    public void WithThePurchaseTheChosenHelperStays()
     {
-        PlayerPrefs.SetInt("Purchase", 1);
-        Race();
-        Spawn("Ship2");
-        Run("touch Ship2", "wait 10");
+        RaceWithHelper("Shooter");
+        Run("wait 10");
         Assert.True(Shown("ShooterShip"));
         Assert.False(Shown("MissleShip"));
         Assert.Equal("Shooter", PlayerPrefs.GetString("AirCraft"));
