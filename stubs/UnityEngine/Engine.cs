@@ -92,9 +92,11 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.Log("Exception: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message + " " + e.InnerException.StackTrace?.Split('\n')[0].Trim());
+                Report(e.InnerException);
             }
         }
+
+        static void Report(Exception e) => Debug.Log("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
 
         internal static void Enable(Component component)
         {
@@ -136,7 +138,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.Log("Exception: " + e.GetType().Name + ": " + e.Message);
+                Report(e);
             }
             if (!more || r.stopped)
             {
