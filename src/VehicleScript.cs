@@ -165,6 +165,7 @@ public class VehicleScript : MonoBehaviour
             PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") - prices[vehicleIndex]);
             PlayerPrefs.SetInt("car" + vehicleIndex, 1);
             Earning.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
+            lockedImage.SetActive(false);
             buyButton.SetActive(false);
         }
         else

@@ -125,6 +125,7 @@ public class VehicleTests : GameTest
         Assert.Equal(new[] { 1, 1, 0, 0, 0, 0 }, Owned());
         Assert.Equal("700$", Text("Earning"));
         Assert.False(Shown("Buy"));
+        Assert.False(Shown("lockedImage"));
         Assert.False(Shown("Unlock"));
         Run("click Right", "click Buy");
         Assert.True(Shown("BuyPannel"));
