@@ -68,12 +68,15 @@ public static class Commands
         else Engine.Contact(a, b);
     }
 
-    // The UI under each canvas, indented; the world's active objects counted by tag; what plays.
+    // The UI under each canvas, indented; the world's active objects counted by tag; the player's car
+    // and its x while on the road; what plays.
     static void Show()
     {
         foreach (var canvas in Engine.All().Where(g => g.name == "Canvas" && g.activeInHierarchy)) ShowUi(canvas, 0);
         var world = Engine.All().Where(g => g.activeInHierarchy && g.tag != "Untagged" && g.transform.root.gameObject.name != "Canvas");
         Say("world: " + string.Join(", ", world.GroupBy(g => g.tag).Select(group => group.Key + " " + group.Count())));
+        var player = Engine.All().FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<PlayerCar>() != null);
+        if (player != null) Say("player: " + player.name + " at x " + player.transform.position.x.ToString(CultureInfo.InvariantCulture));
         var playing = Engine.All().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<AudioSource>()).Where(a => a != null && a.isPlaying);
         Say("audio" + (AudioListener.volume == 0 ? " (muted): " : ": ") + string.Join(", ", playing.Select(a => a.gameObject.name)));
     }

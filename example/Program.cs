@@ -4,6 +4,8 @@ using System;
 using UnityEngine;
 
 Commands.Start();
+// As in Unity, the first frame the player sees has already run.
+Engine.Frame();
 string line;
 while (!Application.quitRequested && (line = Console.ReadLine()) != null)
 {
