@@ -11,7 +11,6 @@ public class ObjectPooling : MonoBehaviour
     public GameObject[] roads;                                                          
     public float timeForNextSpawn;                                                      
     static ObjectPooling instance;                                                      
-    GameObject gb;                                                                      
     WaitForSeconds wfs;                                                                 
     List<GameObject> list = new List<GameObject>();                                     
     public static ObjectPooling Instance
@@ -47,12 +46,12 @@ public class ObjectPooling : MonoBehaviour
     {
         // The road leaves the list at once, so a second Reuse during the wait takes the next road
         // instead.
-        gb = list[0];
+        GameObject gb = list[0];
         list.RemoveAt(0);
         yield return wfs;
-        // Needs at least two other roads in the list; the recycled piece goes 50 units behind
-        // list[1].
-        gb.transform.position = list[1].transform.position + new Vector3(0, 0, -50f);
+        // Needs at least one other road in the list; the recycled piece goes 50 units behind the
+        // last one.
+        gb.transform.position = list[list.Count - 1].transform.position + new Vector3(0, 0, -50f);
         list.Add(gb);
     }
 }

@@ -333,8 +333,9 @@ public class RaceTests : GameTest
     public void APassedRoadIsMovedFiftyBehindTheLastOne()
     {
         Race();
-        Run("touch Road NoPlayer", "wait 1");
+        Run("touch Road NoPlayer", "touch Road NoPlayer", "wait 1");
         Assert.Equal(Find("Road2").transform.position.z - 50, Find("Road0").transform.position.z, 3);
+        Assert.Equal(Find("Road0").transform.position.z - 50, Find("Road1").transform.position.z, 3);
     }
 
     [Fact]
