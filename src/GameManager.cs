@@ -230,7 +230,8 @@ public class GameManager : MonoBehaviour
 
         // While hasResume is true, releasing the pointer shows the job panel and slows time to
         // 0.1; holding it down (when not in a respawn prompt) hides it and restores normal speed.
-        if (hasResume && Input.GetMouseButtonUp(0)) {
+        // Neither happens while the game is paused.
+        if (!GamePause && hasResume && Input.GetMouseButtonUp(0)) {
             jobs.jobDescriptionBackground.gameObject.SetActive(true);
             Time.timeScale = 0.1f;
         }
@@ -240,7 +241,7 @@ public class GameManager : MonoBehaviour
             timeText.text = ((int)time).ToString() + " sec";
         }
 
-        if (!isResume && Input.GetMouseButton(0)) {
+        if (!GamePause && !isResume && Input.GetMouseButton(0)) {
             jobs.jobDescriptionBackground.gameObject.SetActive(false);
             Time.timeScale = 1f;
         }

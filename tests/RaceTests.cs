@@ -315,6 +315,8 @@ public class RaceTests : GameTest
         Run("release", "click Pause");
         Assert.Equal(0.0003f, Time.timeScale);
         Assert.True(Shown("PausePanel"));
+        Run("press 5", "release");
+        Assert.Equal(0.0003f, Time.timeScale);
         Run("click Resume");
         Assert.Equal(1, Time.timeScale);
         Assert.False(Shown("PausePanel"));
