@@ -41,9 +41,10 @@ public class VehicleScript : MonoBehaviour
             lockedImage.SetActive(false);
             buyButton.SetActive(false);
         }
-        // Each time the panel opens, the selection resets to the first car. SlectedVehicle is
-        // 1-based, so index 0 is stored as 1.
+        // Each time the panel opens, the selection resets to the first car, with its arrows, lock
+        // and price. SlectedVehicle is 1-based, so index 0 is stored as 1.
         PlayerPrefs.SetInt("SlectedVehicle", 1);
+        Arrows[0].SetActive(true);
         Arrows[1].SetActive(false);
         Deactivateall();
         Earning.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
@@ -52,6 +53,8 @@ public class VehicleScript : MonoBehaviour
         Cars[vehicleIndex].SetActive(true);
         // The first car is always marked owned, so it never needs buying.
         PlayerPrefs.SetInt("car" + vehicleIndex, 1);
+        CheckLocks();
+        Cash.text = prices[vehicleIndex].ToString() + "$";
     }
 
     /// <summary>

@@ -109,6 +109,11 @@ public class VehicleTests : GameTest
         Assert.Equal("0$", Text("Cash"));
         Assert.False(Shown("Left"));
         Assert.False(Shown("lockedImage"));
+        Run("click Right", "click Right", "click Right", "click Right", "click Right", "click Back", "wait 1.5", "click Play", "wait 1.5");
+        Assert.True(Shown("Right"));
+        Assert.False(Shown("Left"));
+        Assert.False(Shown("lockedImage"));
+        Assert.Equal("0$", Text("Cash"));
     }
 
     [Fact]
