@@ -116,6 +116,9 @@ public class PlayerCar : MonoBehaviour {
 	// primary function 
 	void Update () {
 
+		// Touches are read every frame, so no press or release is missed.
+		TouchController ();
+
 		// play raining sound when mouse is clicked
 		if (Input.GetMouseButton (0)) {
 			bulletSound.pitch = 1f;
@@ -158,10 +161,6 @@ public class PlayerCar : MonoBehaviour {
 			time += Time.deltaTime;
 			temp = (int)time;
 		}
-	}
-
-	void FixedUpdate () {
-		TouchController ();
 	}
 
 	// function to handle touches
