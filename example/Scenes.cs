@@ -324,6 +324,7 @@ public static class Scenes
             player.misslesBulletSpawnPoint = new[] { Obj("Gun", shooterShip, z: -2) };
             player.misslesBulletSpawnPoint[0].transform.rotation = Quaternion.Euler(0, 180, 0);
             player.bulletSpeed = -250000;
+            player.missleBulletSpeed = -250000;
             player.timeForNextBullet = 0.25f;
             player.timeForMuzzleFlash = 0.1f;
             player.timeForMissleShoot = 1;

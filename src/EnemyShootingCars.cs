@@ -37,7 +37,7 @@ public class EnemyShootingCars : MonoBehaviour
         // hasBulletTime acts as the cooldown latch; it stays set until WaitForShoot clears it, so
         // at most one coroutine is pending at a time.
         if (!hasBulletTime && player) {
-            GameObject bullet = Instantiate(bullets, bulletSpawnPoint.transform.position, Quaternion.Euler(bulletSpawnPoint.transform.forward));
+            GameObject bullet = Instantiate(bullets, bulletSpawnPoint.transform.position, bulletSpawnPoint.transform.rotation);
             // With ForceMode.Acceleration the impulse scales with fixedDeltaTime, e.g. a speed of
             // 1000 at 0.02 gives 20 along +Z.
             bullet.GetComponent<Rigidbody>().AddForce(new Vector3(0, 0, bulletSpeed * Time.fixedDeltaTime), ForceMode.Acceleration);

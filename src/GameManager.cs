@@ -267,7 +267,7 @@ public class GameManager : MonoBehaviour
         }
 
         // Distance completion
-        if (playerObjectForDistancce && PlayerPrefs.GetString("Distance") != "Completed" && ((int)Vector3.Distance(playerObjectForDistancce.transform.parent.transform.position, playerObjectForDistancce.transform.position) == jobs.distanceToBeCovered)) {
+        if (playerObjectForDistancce && PlayerPrefs.GetString("Distance") != "Completed" && ((int)Vector3.Distance(playerObjectForDistancce.transform.parent.transform.position, playerObjectForDistancce.transform.position) >= jobs.distanceToBeCovered)) {
             PlayerPrefs.SetString("Distance", "Completed");
             jobs.DistanceCoveredJob();
             jobs.jobCompletedDistanceAnimation.SetActive(true);

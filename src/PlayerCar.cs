@@ -245,7 +245,7 @@ public class PlayerCar : MonoBehaviour {
 
 			for (int i = 0;i < misslesSpawnPoint.Length;i++) {			
 				missleBullet = Instantiate (missles, misslesSpawnPoint[i].transform.position,  Quaternion.Euler(0, 180, 0)) as GameObject;
-				missleBullet.GetComponent<Rigidbody>().AddForce(new Vector3(0,0, bulletSpeed * Time.fixedDeltaTime),ForceMode.Acceleration);
+				missleBullet.GetComponent<Rigidbody>().AddForce(new Vector3(0,0, missleBulletSpeed * Time.fixedDeltaTime),ForceMode.Acceleration);
 			}
 			hasMissleTime = true;	
 
@@ -323,9 +323,8 @@ public class PlayerCar : MonoBehaviour {
 	// changing color based on power	
 	public void SliderColorLerp()
 	{
-		// With playerPower at 1 or more the lerp factor clamps to 1, so any hit turns the bar
-		// fully red.
-		sliderFillColor.color = Color.Lerp (sliderFillColor.color, Color.red, playerPower);
+		// The lerp factor is the share of power lost, so the bar reddens as power falls.
+		sliderFillColor.color = Color.Lerp (sliderFillColor.color, Color.red, 1 - playerPower / playerPowerSlider.maxValue);
 	}
 
 	// collecting pickups
