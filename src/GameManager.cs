@@ -130,23 +130,23 @@ public class Jobs {
     public void CheckJobCompleted()
     {
         if (PlayerPrefs.GetString("Alive") == "Completed") {
-            checkImage[0].gameObject.gameObject.SetActive(true);
+            checkImage[0].SetActive(true);
         }
 
         if (PlayerPrefs.GetString("Kill") == "Completed") {
-            checkImage[1].gameObject.gameObject.SetActive(true);
+            checkImage[1].SetActive(true);
         }
 
         if (PlayerPrefs.GetString("Distance") == "Completed") {
-            checkImage[2].gameObject.gameObject.SetActive(true);
+            checkImage[2].SetActive(true);
         }
 
         if (PlayerPrefs.GetString("Ace") == "Completed") {
-            checkImage[3].gameObject.gameObject.SetActive(true);
+            checkImage[3].SetActive(true);
         }
 
         if (PlayerPrefs.GetString("Dodge") == "Completed") {
-            checkImage[4].gameObject.gameObject.SetActive(true);
+            checkImage[4].SetActive(true);
         }
     }
 

@@ -57,8 +57,7 @@ public class LaneRocketSpawning : MonoBehaviour
                 } else if (rocketOrHurdle == 2) {
                     HurdlesSpawning();
                 }
-                int hrtemp = (int)hurdleStartingTime;
-                hurdleStartingTime -= hrtemp;
+                hurdleStartingTime -= (int)hurdleStartingTime;
             }
 
             LaneAndRocketDisabel();
@@ -78,8 +77,7 @@ public class LaneRocketSpawning : MonoBehaviour
         // Rockets follow 0.25 s after the lane warnings; the coroutine reads the field i, so a
         // newer wave before then would change its count.
         StartCoroutine(Wait());
-        int temp = (int)laneRocketTime;
-        laneRocketTime -= temp;
+        laneRocketTime -= (int)laneRocketTime;
     }
 
     IEnumerator Wait()
@@ -110,7 +108,7 @@ public class LaneRocketSpawning : MonoBehaviour
         // hurdleTransform must have at least as many entries as hurdleSpawning, since the same
         // index is used for both.
         int index = Random.Range(0, hurdleSpawning.Length);
-        GameObject hurdle = Instantiate(hurdleSpawning[index], hurdleTransform[index].transform.position, Quaternion.identity);              
+        Instantiate(hurdleSpawning[index], hurdleTransform[index].transform.position, Quaternion.identity);              
     }
 
 }

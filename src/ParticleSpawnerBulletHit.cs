@@ -130,7 +130,7 @@ public class ParticleSpawnerBulletHit : MonoBehaviour {
 
 				// Tanker kills only set the shared flag; every PowerScript sees it in Update and
 				// blows itself up.
-				GameObject explosion = Instantiate (tankerExplosion, coll.gameObject.transform.position, Quaternion.identity);
+				Instantiate (tankerExplosion, coll.gameObject.transform.position, Quaternion.identity);
 				// A tanker explosion is never passed to PowerCheck, so it adds nothing to the kill
 				// count and drops no random bonus.
 				GameManager.instance.destroyAllCars = true;
@@ -152,7 +152,7 @@ public class ParticleSpawnerBulletHit : MonoBehaviour {
 				
 				blastSound.Play();
 
-				GameObject explosion = Instantiate (tankerExplosion, coll.gameObject.transform.position, Quaternion.identity);
+				Instantiate (tankerExplosion, coll.gameObject.transform.position, Quaternion.identity);
 				GameManager.instance.destroyAllCars = true;
 			}
 			Destroy (gameObject);

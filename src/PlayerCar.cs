@@ -212,7 +212,7 @@ public class PlayerCar : MonoBehaviour {
 
 			GameObject bullet;
 				
-				bullet = Instantiate (bullets, bulletSpawnPoint.transform.position, Quaternion.identity) as GameObject;
+				bullet = Instantiate (bullets, bulletSpawnPoint.transform.position, Quaternion.identity);
 				// The force is scaled by the fixed time step, so bulletSpeed must be set large to
 				// make visible motion.
 				bullet.GetComponent<Rigidbody> ().AddForce (new Vector3 (0, 0, bulletSpeed * Time.fixedDeltaTime), ForceMode.Acceleration);
@@ -244,7 +244,7 @@ public class PlayerCar : MonoBehaviour {
 			GameObject missleBullet;
 
 			for (int i = 0;i < misslesSpawnPoint.Length;i++) {			
-				missleBullet = Instantiate (missles, misslesSpawnPoint[i].transform.position,  Quaternion.Euler(0, 180, 0)) as GameObject;
+				missleBullet = Instantiate (missles, misslesSpawnPoint[i].transform.position,  Quaternion.Euler(0, 180, 0));
 				missleBullet.GetComponent<Rigidbody>().AddForce(new Vector3(0,0, missleBulletSpeed * Time.fixedDeltaTime),ForceMode.Acceleration);
 			}
 			hasMissleTime = true;	
@@ -262,7 +262,7 @@ public class PlayerCar : MonoBehaviour {
 			GameObject bullet;			
 			
 			for (int i = 0;i < misslesBulletSpawnPoint.Length;i++) {			
-				bullet = Instantiate (bullets, misslesBulletSpawnPoint[i].transform.position,  Quaternion.Euler(0, 180, 0)) as GameObject;
+				bullet = Instantiate (bullets, misslesBulletSpawnPoint[i].transform.position,  Quaternion.Euler(0, 180, 0));
 				// Each helper bullet flies opposite to its spawn point's forward direction.
 				bullet.GetComponent<Rigidbody>().AddForce(-misslesBulletSpawnPoint[i].transform.forward  * bulletSpeed * Time.fixedDeltaTime,ForceMode.Acceleration);				
 			}
@@ -307,7 +307,7 @@ public class PlayerCar : MonoBehaviour {
 		GameObject bullet;
 		for (int i = 0; i < noOfBulletsToBePooled; i++) {			
 			
-			bullet = Instantiate (bullets, bulletPoolSpawnPoint.transform.position + new Vector3 (tempx, 0, tempz), Quaternion.identity) as GameObject;		
+			bullet = Instantiate (bullets, bulletPoolSpawnPoint.transform.position + new Vector3 (tempx, 0, tempz), Quaternion.identity);		
 			bulletPooling.Add (bullet);			
 			tempz -= 5;
 			// tempx doubles each pass, giving 5, 10, 20, 40 along x while z steps by -5.
