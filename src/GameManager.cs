@@ -421,8 +421,7 @@ public class GameManager : MonoBehaviour
 
         bullet = GameObject.FindGameObjectWithTag("BulletSound").GetComponent<AudioSource>();
         Time.timeScale = 1;
-        // Fixed respawn cost; HasResume subtracts the literal 5, which must stay equal to this
-        // value.
+        // Fixed respawn cost, which HasResume checks and subtracts.
         respawnDiamond = 5;
         diamondTextForReSapwn.text = respawnDiamond.ToString();
         diamondText.text = PlayerPrefs.GetInt("Diamond").ToString();
@@ -507,7 +506,7 @@ public class GameManager : MonoBehaviour
         // Respawn requires at least respawnDiamond diamonds; with fewer, only the diamond label is
         // refreshed and the prompt stays open.
         if (PlayerPrefs.GetInt("Diamond") > respawnDiamond || PlayerPrefs.GetInt("Diamond") == respawnDiamond) {
-            PlayerPrefs.SetInt("Diamond", PlayerPrefs.GetInt("Diamond") - 5);
+            PlayerPrefs.SetInt("Diamond", PlayerPrefs.GetInt("Diamond") - respawnDiamond);
             hasResume = true;
             isResume = false;            
             diamondTextForReSapwn.transform.parent.gameObject.SetActive(false);
