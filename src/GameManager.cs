@@ -196,9 +196,9 @@ public class GameManager : MonoBehaviour
     public bool destroyAllCars;                                                         
     [HideInInspector]
     public bool isResume;                                                               
-    Vector3 sp;                                                                         
-    Vector3[] roadsSP;                                                                  
-    AudioSource bullet;                                                                 
+    Vector3 carStartPosition;                                                           
+    Vector3[] roadStartPositions;                                                       
+    AudioSource bulletSound;                                                            
     
     private void Awake()
     {
@@ -419,15 +419,15 @@ public class GameManager : MonoBehaviour
             gamePlaySound.Play();
         }
 
-        bullet = GameObject.FindGameObjectWithTag("BulletSound").GetComponent<AudioSource>();
+        bulletSound = GameObject.FindGameObjectWithTag("BulletSound").GetComponent<AudioSource>();
         Time.timeScale = 1;
         // Fixed respawn cost, which HasResume checks and subtracts.
         respawnDiamond = 5;
         diamondTextForReSapwn.text = respawnDiamond.ToString();
         diamondText.text = PlayerPrefs.GetInt("Diamond").ToString();
-        roadsSP = new Vector3[roads.Length];
+        roadStartPositions = new Vector3[roads.Length];
         for (int i = 0; i < roads.Length; i++) {
-            roadsSP[i] = roads[i].transform.position;
+            roadStartPositions[i] = roads[i].transform.position;
         }
         hasResume = true;
         PlayerPrefs.SetInt("Card", 0);
@@ -445,7 +445,7 @@ public class GameManager : MonoBehaviour
         int index = PlayerPrefs.GetInt("SlectedVehicle");
         selectedcar = car[index - 1];
         selectedcar.SetActive(true); 
-        sp = selectedcar.transform.position;
+        carStartPosition = selectedcar.transform.position;
     }
 
     public void PlayerMoney()
@@ -492,7 +492,7 @@ public class GameManager : MonoBehaviour
     {
         AdmobScript.instance.ShowInterstital();
         buttonSound.Play();
-        bullet.Stop();
+        bulletSound.Stop();
         hasResume = false;
         isResume = true;
         Time.timeScale = 0.01f;
@@ -516,9 +516,9 @@ public class GameManager : MonoBehaviour
             }
 
             selectedcar.SetActive(true);
-            selectedcar.transform.position = sp;
+            selectedcar.transform.position = carStartPosition;
 
-            bullet.Play();
+            bulletSound.Play();
             Time.timeScale = 1f;
 
         }
