@@ -41,7 +41,7 @@ public class PlayerCar : MonoBehaviour {
 	public float tilt;
 
 	private Vector3 offSet;
-	private WaitForSeconds wfs;
+	private WaitForSeconds wfsBullet;
 	private WaitForSeconds wfsMuzzleFlash;
 	private WaitForSeconds wfsMissleShoot;
 
@@ -56,8 +56,8 @@ public class PlayerCar : MonoBehaviour {
 	private List<GameObject> bulletPooling;
 	private int bulletIndex;
 
-	private float time;
-	private int temp;
+	private float helperTime;
+	private int helperSeconds;
 
 	// setting player over things initially
 	void OnEnable () {
@@ -80,7 +80,7 @@ public class PlayerCar : MonoBehaviour {
 		sliderFillColor.color = Color.green;
 
 		//intializing ienumerators
-		wfs = new WaitForSeconds (timeForNextBullet);
+		wfsBullet = new WaitForSeconds (timeForNextBullet);
 		wfsMuzzleFlash = new WaitForSeconds (timeForMuzzleFlash);
 		wfsMissleShoot = new WaitForSeconds (timeForMissleShoot);
 
@@ -144,12 +144,13 @@ public class PlayerCar : MonoBehaviour {
 		// Without the purchase, helpers are switched off once about 7.5 seconds of helper time
 		// have passed.
 		if (PlayerPrefs.GetInt ("Purchase") == 0) {
-						if ((int)time >= 7.5f) {
+						if ((int)helperTime >= 7.5f) {
 								PlayerPrefs.SetString ("AirCraft", "Null");
-								// The counter is carried over instead of zeroed: with time 7.9 and
-								// temp 7, temp becomes 0 and time restarts at 0.
-								temp = ((int)time) - temp;
-								time = temp;
+								// The counter is carried over instead of zeroed: with helperTime
+								// 7.9 and helperSeconds 7, helperSeconds becomes 0 and helperTime
+								// restarts at 0.
+								helperSeconds = ((int)helperTime) - helperSeconds;
+								helperTime = helperSeconds;
 								misslesHelper [0].SetActive (false);
 								misslesHelper [1].SetActive (false);		
 						}
@@ -158,8 +159,8 @@ public class PlayerCar : MonoBehaviour {
 
 		// The helper timer only advances while a helper is active.
 		if (PlayerPrefs.GetString ("AirCraft") != "Null") {
-			time += Time.deltaTime;
-			temp = (int)time;
+			helperTime += Time.deltaTime;
+			helperSeconds = (int)helperTime;
 		}
 	}
 
@@ -227,7 +228,7 @@ public class PlayerCar : MonoBehaviour {
 	// wait for bullet timeout
 	IEnumerator WaitForShoot ()
 	{
-		yield return wfs;		
+		yield return wfsBullet;		
 		bulletIndex++;
 
 		// The index wraps back to 0 once it reaches noOfBulletsToBePooled.
@@ -301,17 +302,17 @@ public class PlayerCar : MonoBehaviour {
 	// initailizaing bullets at each time for bullet
 	void BulletPooling()
 	{
-		int tempx = 5;
-		int tempz = -5;
+		int offsetX = 5;
+		int offsetZ = -5;
 		
 		GameObject bullet;
 		for (int i = 0; i < noOfBulletsToBePooled; i++) {			
 			
-			bullet = Instantiate (bullets, bulletPoolSpawnPoint.transform.position + new Vector3 (tempx, 0, tempz), Quaternion.identity);		
+			bullet = Instantiate (bullets, bulletPoolSpawnPoint.transform.position + new Vector3 (offsetX, 0, offsetZ), Quaternion.identity);		
 			bulletPooling.Add (bullet);			
-			tempz -= 5;
-			// tempx doubles each pass, giving 5, 10, 20, 40 along x while z steps by -5.
-			tempx += tempx;
+			offsetZ -= 5;
+			// offsetX doubles each pass, giving 5, 10, 20, 40 along x while z steps by -5.
+			offsetX += offsetX;
 		}
 
 		foreach (GameObject bullet1 in bulletPooling) {			
