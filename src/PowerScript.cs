@@ -71,39 +71,39 @@ public class PowerScript : MonoBehaviour {
 	// bonus func
 	void SpawnBonuses () {
 	
-		int zero;
-		int fourCarFillers;
-		int threeCarFillers;
+		int rareRoll;
+		int oneInTwoRoll;
+		int oneInThreeRoll;
 
 		// One bonus slot is picked at random, then kept or dropped by its own chance.
-		int numbers = Random.Range (0, bonuses.Length);
+		int bonusSlot = Random.Range (0, bonuses.Length);
 
-		if (numbers == 0) {		
+		if (bonusSlot == 0) {		
 		
-			int temp = Random.Range (0, 10);
+			int roll = Random.Range (0, 10);
 			// Slot 0 drops with 7 in 10 chance.
-			if (temp == 0 || temp == 1 || temp == 2 || temp == 3 || temp == 4 || temp == 5 || temp == 6) {
+			if (roll == 0 || roll == 1 || roll == 2 || roll == 3 || roll == 4 || roll == 5 || roll == 6) {
 				Instantiate (bonuses [0], transform.position, Quaternion.Euler (-90, 0, 0));
 			}		
 		}
 
-		if (numbers == 1) {
+		if (bonusSlot == 1) {
 			
-			fourCarFillers = Random.Range(0 , 50);
+			oneInTwoRoll = Random.Range(0 , 50);
 					
 			// Of 0 to 49, 25 values are even, a one-in-two chance.
-			if(fourCarFillers % 2 == 0)
+			if(oneInTwoRoll % 2 == 0)
 			{
 				Instantiate (bonuses [1], transform.position,  Quaternion.Euler(-90, 0, 0));
 			}
 		}
 		
-		if (numbers == 2) {
+		if (bonusSlot == 2) {
 			
-			threeCarFillers = Random.Range(0 , 50);
+			oneInThreeRoll = Random.Range(0 , 50);
 			
 			// 17 of 0 to 49 are multiples of 3, about one in three.
-			if(threeCarFillers % 3 == 0)
+			if(oneInThreeRoll % 3 == 0)
 			{
 				Instantiate (bonuses [2], transform.position,  Quaternion.Euler(-90, 0, 0));
 			}						
@@ -113,20 +113,20 @@ public class PowerScript : MonoBehaviour {
 		// (multiples of 7).
 		if(PlayerPrefs.GetInt("Purchase") == 0)
 		{						
-			if (numbers == 3) {
+			if (bonusSlot == 3) {
 
-				zero = Random.Range (0, 50);
+				rareRoll = Random.Range (0, 50);
 
-				if (zero % 7 == 0) {
+				if (rareRoll % 7 == 0) {
 					Instantiate (bonuses [3], transform.position, Quaternion.Euler (-90, 0, 0));
 				}
 			}
 			
-			if (numbers == 4) {
+			if (bonusSlot == 4) {
 				
-				zero = Random.Range (0, 50);
+				rareRoll = Random.Range (0, 50);
 				
-				if (zero % 7 == 0) {
+				if (rareRoll % 7 == 0) {
 					Instantiate (bonuses [4], transform.position, Quaternion.Euler (-90, 0, 0));
 				}
 			}
