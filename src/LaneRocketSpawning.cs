@@ -22,7 +22,7 @@ public class LaneRocketSpawning : MonoBehaviour
     int time;                                                                       
     int hurdleTime;                                                                 
     public Transform[] hurdleTransform;                                             
-    int i;                                                                          
+    int laneLimit;                                                                  
     
     private void Start()
     {
@@ -68,14 +68,14 @@ public class LaneRocketSpawning : MonoBehaviour
     {
         laneRocketTime += Time.deltaTime;
 
-        // Picks 0 to 4; lanes 1 to i-1 activate, so 0 or 1 gives no lanes and lane 0 is never
-        // used.
-        i = Random.Range(0, 5);
-        for (int j = 1; j < i; j++) {
+        // Picks 0 to 4; lanes 1 to laneLimit-1 activate, so 0 or 1 gives no lanes and lane 0 is
+        // never used.
+        laneLimit = Random.Range(0, 5);
+        for (int j = 1; j < laneLimit; j++) {
             lanes[j].SetActive(true);
         }
-        // Rockets follow 0.25 s after the lane warnings; the coroutine reads the field i, so a
-        // newer wave before then would change its count.
+        // Rockets follow 0.25 s after the lane warnings; the coroutine reads the field laneLimit,
+        // so a newer wave before then would change its count.
         StartCoroutine(Wait());
         laneRocketTime -= (int)laneRocketTime;
     }
@@ -83,7 +83,7 @@ public class LaneRocketSpawning : MonoBehaviour
     IEnumerator Wait()
     {
         yield return new WaitForSeconds(0.25f);
-        for (int k = 1; k < i; k++) {
+        for (int k = 1; k < laneLimit; k++) {
             GameObject rocketObj = Instantiate(rocket, rocketSpawning[k].transform.position, Quaternion.identity);
             rocketObj.GetComponent<Rigidbody>().AddForce(new Vector3(0, 0, rocketSpeed * Time.fixedDeltaTime), ForceMode.Acceleration);
         }

@@ -46,12 +46,12 @@ public class ObjectPooling : MonoBehaviour
     {
         // The road leaves the list at once, so a second Reuse during the wait takes the next road
         // instead.
-        GameObject gb = list[0];
+        GameObject road = list[0];
         list.RemoveAt(0);
         yield return wfs;
         // Needs at least one other road in the list; the recycled piece goes 50 units behind the
         // last one.
-        gb.transform.position = list[list.Count - 1].transform.position + new Vector3(0, 0, -50f);
-        list.Add(gb);
+        road.transform.position = list[list.Count - 1].transform.position + new Vector3(0, 0, -50f);
+        list.Add(road);
     }
 }
